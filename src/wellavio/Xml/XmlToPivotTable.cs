@@ -1,0 +1,203 @@
+using System;
+using System.Xml;
+using System.Collections;
+using System.Data.OleDb;
+
+namespace wellavio.Xml
+{
+	public class XmlToPivotTable
+    {
+        public XmlToPivotTable()
+        {
+
+        }
+
+        public static string[][] ChgPivot(string XmlData,string Line,string ValueField,string GroupYField,string GroupXField)
+		{
+			// Without an X field the result has two columns: a "-" header row, then one row per
+			// record holding the Y value and the value field.
+			if(GroupXField==null)
+				GroupXField="";
+
+			if(GroupXField.Equals(""))
+			{
+				ArrayList mep=new ArrayList();
+				ArrayList mepval=new ArrayList();
+
+				xmlrst vrst=new xmlrst(XmlData.ToString(),Line);
+				while(vrst.Next())
+				{
+					string tmpy=vrst.getValue(GroupYField);
+					string tmpval=vrst.getValue(ValueField);
+					mep.Add(tmpy);
+					mepval.Add(tmpval);
+				}
+				string[][] retString= new string[mep.Count+1][];
+				retString[0]=new string[2];
+				retString[0][0]="-";
+				retString[0][1]="-";
+
+				for(int i=0;i<mep.Count;i++)
+				{
+					retString[i+1]=new string[2];
+					retString[i+1][0]=(string)mep[i];
+					retString[i+1][1]=(string)mepval[i];
+				}
+				return retString;
+			}
+			else
+			{
+				// mepy and mepx keep the distinct Y and X values. mepyb and mepxb record
+				// "prev->->->next" pairs from consecutive records that share the other axis, and
+				// SortArray uses these pairs as ordering hints.
+				ArrayList mepy=new ArrayList();
+				ArrayList mepx=new ArrayList();
+				ArrayList mepyb=new ArrayList();
+				ArrayList mepxb=new ArrayList();
+
+				string lastmy = "";
+				string lastmx = "";
+
+				xmlrst vrst=new xmlrst(XmlData.ToString(),Line);
+				while(vrst.Next())
+				{
+					string tmpy=vrst.getValue(GroupYField);
+					string tmpx=vrst.getValue(GroupXField);
+
+					bool notfind = false;
+					for(int i=0;i<mepy.Count;i++)
+						if(((string)mepy[i]).Equals(tmpy))
+							notfind=true;
+						
+					if(!notfind)
+						mepy.Add(tmpy);
+
+					notfind = false;
+					for(int i=0;i<mepx.Count;i++)
+						if(((string)mepx[i]).Equals(tmpx))
+							notfind=true;
+						
+					if(!notfind)
+						mepx.Add(tmpx);
+
+					if((!lastmx.Equals(""))&&lastmy.Equals(tmpy))
+					{
+						notfind=false;
+						for(int i=0;i<mepxb.Count;i++)
+							if(((string)mepxb[i]).Equals(lastmx+"->->->"+tmpx))
+								notfind=true;
+
+						if(!notfind)
+							mepxb.Add(lastmx+"->->->"+tmpx);
+					}
+
+					if((!lastmy.Equals(""))&&lastmx.Equals(tmpx))
+					{
+						notfind=false;
+						for(int i=0;i<mepyb.Count;i++)
+							if(((string)mepyb[i]).Equals(lastmy+"->->->"+tmpy))
+								notfind=true;
+
+						if(!notfind)
+							mepyb.Add(lastmy+"->->->"+tmpy);
+					}
+						
+					lastmy=tmpy;
+					lastmx=tmpx;
+				}
+				SortArray(mepy,mepyb);
+				SortArray(mepx,mepxb);
+
+				// The grid is (Y count + 1) by (X count + 1). Row 0 holds the X headers and column
+				// 0 holds the Y headers; cells with no record stay "0".
+				string[][] retString= new string[mepy.Count+1][];
+
+				for(int i=0;i<mepy.Count+1;i++)
+					retString[i]=new string[mepx.Count+1];
+
+				for(int i=0;i<mepy.Count;i++)
+					retString[i+1][0]=mepy[i].ToString();
+
+				for(int i=0;i<mepx.Count;i++)
+					retString[0][i+1]=mepx[i].ToString();
+
+				for(int i=0;i<mepy.Count;i++)
+					for(int j=0;j<mepx.Count;j++)
+						retString[i+1][j+1]="0";
+
+				
+				// Second pass over the same XML, to place each value. When a (Y, X) pair repeats,
+				// the last record wins.
+				xmlrst vrstb=new xmlrst(XmlData.ToString(),Line);
+				while(vrstb.Next())
+				{
+					string tmpy=vrstb.getValue(GroupYField);
+					string tmpx=vrstb.getValue(GroupXField);
+					string tmpv=vrstb.getValue(ValueField);
+					
+					int add1=-1;
+					int add2=-1;
+
+					for(int i=0;i<mepy.Count;i++)
+						if(mepy[i].Equals(tmpy))
+						{
+							add1=i;
+							// Pushes i past the end to stop the search at the first match.
+							i=mepy.Count+100;
+						}
+
+					for(int i=0;i<mepx.Count;i++)
+						if(mepx[i].Equals(tmpx))
+						{
+							add2=i;
+							i=mepx.Count+100;
+						}
+					
+					if(add1>=0&&add2>=0)
+						retString[add1+1][add2+1]=tmpv;
+				}
+				retString[0][0]="-";
+				return retString;
+			}
+		}
+
+		private static void SortArray(ArrayList a1,ArrayList a2)
+		{
+			if(a2.Count>0)
+			{
+				int AChg = -1;
+				int j=0;
+				// Swaps the two values of a pair when they appear out of order, repeating until a
+				// pass makes no swaps, with at most 100 passes.
+				while(AChg!=0&&j<100)
+				{
+					j++;
+					AChg = 0;
+
+					for(int i=0;i<a2.Count;i++)
+					{
+						// Takes only the first and last character of the pair string, so the
+						// matches below succeed only for one-character values.
+						string ab =a2[i].ToString().Substring(0,1);
+						string ae =a2[i].ToString().Substring(a2[i].ToString().Length-1,1);
+						int nab = -1;
+						int nae = -1;
+						for(int k=0;k<a1.Count;k++)
+						{
+							if (a1[k].ToString().Equals(ab))
+								nab=k;
+							if (a1[k].ToString().Equals(ae))
+								nae=k;
+						}
+						if(nab>=0&&nae>=0&&nab>nae)
+						{
+							a1[nab] = ae;
+							a1[nae] = ab;
+							AChg ++;
+						}
+					}
+				}
+			}
+		}
+	}
+}
