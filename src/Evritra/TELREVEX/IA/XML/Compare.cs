@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using System.Configuration;
 using System.Resources;
-using Evritra.TELREVEX.IA.Pub;
 using Evritra.TELREVEX.IA.XML;
 
 namespace Evritra.TELREVEX.IA.XML
