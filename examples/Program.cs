@@ -11,8 +11,9 @@ static class Program
 		{
 			case "pivot": return PivotExample.Run(rest);
 			case "compare": return CompareExample.Run(rest);
+			case "barcode": return BarcodeExample.Run(rest);
 		}
-		Console.Error.WriteLine("usage: Examples.exe pivot|compare ARGS (see README.md)");
+		Console.Error.WriteLine("usage: Examples.exe pivot|compare|barcode ARGS (see README.md)");
 		return 2;
 	}
 }

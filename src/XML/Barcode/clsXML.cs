@@ -50,7 +50,7 @@ namespace Xml
         /// 存放项目执行路径
         /// </summary>
         private string sysPath = Path.GetDirectoryName(Assembly.
-            GetExecutingAssembly().GetName().CodeBase.ToString());
+            GetExecutingAssembly().Location);
 
         /// <summary>
         /// 构造函数
@@ -1123,7 +1123,7 @@ namespace Xml
 
                 foreach (string str in localFiles)
                 {
-                    string strfilename = str.Substring(str.LastIndexOf('\\') + 1);
+                    string strfilename = Path.GetFileName(str);
                     // The suffix searched for is the one about to be written, _W when isSended and
                     // _S otherwise. A save therefore replaces the earlier file of the same kind
                     // and leaves the other kind in place.
