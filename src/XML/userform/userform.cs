@@ -317,6 +317,11 @@ void AddChildren(XmlNode xnod, int level)
 		}
 		#endregion
 
+		[STAThread]
+		static void Main() {
+			Application.Run(new userform());
+		}
+
 		private void userform_Load(object sender, System.EventArgs e) {
             k = 0;
             // A relative name is resolved against the working directory.
