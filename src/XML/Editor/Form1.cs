@@ -411,11 +411,13 @@ namespace xml
 		public bool ReplaceSelectedNode(XmlNodeType nodeType, string newString, string keyName, string keyValue, bool ignoreCase, CheckCondition condition)
 		{
 			XmlNode node = this.currentNode;
-			if(node == null)
+			string key = keyName != null ? keyName : keyValue;
+			// まだ検索していないときは、置き換える条件がありません。
+			if(node == null || key == null)
 			{
 				return false;
 			}
-			Regex regex = TextCompare.CreateRegex(keyName != null ? keyName : keyValue, condition, ignoreCase);
+			Regex regex = TextCompare.CreateRegex(key, condition, ignoreCase);
 			if(!this.IsMatch(node, nodeType, keyName, regex))
 			{
 				return false;
