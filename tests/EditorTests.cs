@@ -49,7 +49,7 @@ public class EditorTests
 		{
 			Configuration.Instance().numIndent = 7;
 			MenuItem menu = Ui.Get<MenuItem>(form, "menuConfig");
-			UiModal.While<ConfigDialog>(() => menu.PerformClick(), d =>
+			Ui.WhileModal(() => menu.PerformClick(), f => f is ConfigDialog, d =>
 			{
 				Assert.Same(form, d.Owner);
 				Assert.Equal(7, Ui.Get<NumericUpDown>(d, "numericIndent").Value);
@@ -60,7 +60,7 @@ public class EditorTests
 			Assert.True(Configuration.Instance().vwShowAttribute);
 			Assert.False(File.Exists(Configuration.configFileName));
 
-			UiModal.While<ConfigDialog>(() => menu.PerformClick(), d =>
+			Ui.WhileModal(() => menu.PerformClick(), f => f is ConfigDialog, d =>
 			{
 				Ui.Get<CheckBox>(d, "CBVTShowAttribute").Checked = false;
 				Ui.Get<CheckBox>(d, "CBVTShowValue").Checked = false;

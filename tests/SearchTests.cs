@@ -37,15 +37,11 @@ public class SearchTests
 		return n is XmlAttribute ? "@" + n.Name + "=" + n.Value : n.Value;
 	}
 
+	// Clicks a button of the dialog; a message box that it opens is closed, and its message returned.
 	static string Click(SearchDialog d, string button)
 	{
-		return UiModal.While<Form>(() => Ui.Get<Button>(d, button).PerformClick(), f => f.Close(), "MessageBoxForm");
-	}
-
-	static string Message(SearchDialog d, string button)
-	{
 		string text = null;
-		UiModal.While<Form>(() => Ui.Get<Button>(d, button).PerformClick(), f => { text = Ui.Get<string>(f, "msgbox_text"); f.Close(); }, "MessageBoxForm");
+		Ui.WhileModal(() => Ui.Get<Button>(d, button).PerformClick(), f => f.GetType().Name == "MessageBoxForm", f => { text = Ui.Get<string>(f, "msgbox_text"); f.Close(); });
 		return text;
 	}
 
@@ -67,7 +63,7 @@ public class SearchTests
 			Click(d, "btSearchNext");
 			Assert.Equal("@id=B2", Found(form));
 			Set(d, "属性値", "完全一致", "b2", distinctCase: true, fromRoot: true);
-			Assert.Contains("見つかりません", Message(d, "btSearchNext"));
+			Assert.Contains("見つかりません", Click(d, "btSearchNext"));
 
 			var expected = new[] { new[] { "部分一致", "Basic", "XML Basics" }, new[] { "前方一致", "Basic", "Basic XML" },
 				new[] { "後方一致", "xml", "Trees and xml" }, new[] { "単語単位", "basic", "Basic XML" }, new[] { "正規表現", "^T.*L$", "Trees and xml" } };
@@ -85,14 +81,14 @@ public class SearchTests
 			Assert.Equal("@lang=en", Found(form));
 
 			Set(d, "テキスト", "完全一致", "");
-			Assert.Equal("空文字での検索は出来ません。", Message(d, "btSearchNext"));
+			Assert.Equal("空文字での検索は出来ません。", Click(d, "btSearchNext"));
 
 			Ui.Get<RadioButton>(d, "rbXPathSearch").Checked = true;
 			Ui.Get<ComboBox>(d, "cbKey").Text = "//book[@id='B2']/title";
 			Click(d, "btSearchNext");
 			Assert.Equal("<title B2>", Found(form));
 			Ui.Get<ComboBox>(d, "cbKey").Text = "//none";
-			Assert.Contains("見つかりません", Message(d, "btSearchNext"));
+			Assert.Contains("見つかりません", Click(d, "btSearchNext"));
 			d.Close();
 		}
 	}
@@ -119,7 +115,7 @@ public class SearchTests
 
 			Set(d, "要素名（タグ名）", "完全一致", "title");
 			Ui.Get<ComboBox>(d, "cbNewString").Text = "name";
-			Assert.Equal("3個のノードを置換しました。", Message(d, "btReplaceAll"));
+			Assert.Equal("3個のノードを置換しました。", Click(d, "btReplaceAll"));
 			Assert.Equal(new[] { "<?xml version=\"1.0\"?>", "catalog", " book", "  @id = \"x1\"", "  @lang = \"en\"", "  name", "   XML Advanced",
 				" book", "  @id = \"B2\"", "  name", "   Trees and xml", "  XML note", " journal", "  @id = \"m1\"", "  name", "   Basic XML" }, EditorTests.Tree(form));
 			d.Close();

@@ -27,23 +27,18 @@ static class Ui
 		typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
 			.Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Left, 1, at.Left + 2, at.Top + at.Height / 2, 0) });
 	}
-}
 
-static class UiModal
-{
-	// Runs start, which opens a modal form of type T (a dialog or a message box), and hands that form to
-	// act once it is up; act closes it. Returns the form's text.
-	public static string While<T>(System.Action start, System.Action<Form> act, string typeName = null) where T : Form
+	// Runs start, which opens a modal form (a dialog or a message box); once one that matches is up,
+	// act gets it and closes it.
+	public static void WhileModal(System.Action start, System.Predicate<Form> match, System.Action<Form> act)
 	{
-		string text = null;
 		var timer = new Timer { Interval = 50 };
 		timer.Tick += (s, e) =>
 		{
 			foreach (Form f in Application.OpenForms)
-				if (f.Visible && (typeName == null ? f is T : f.GetType().Name == typeName))
+				if (f.Visible && match(f))
 				{
 					timer.Stop();
-					text = f.Text;
 					act(f);
 					return;
 				}
@@ -51,6 +46,5 @@ static class UiModal
 		timer.Start();
 		start();
 		timer.Stop();
-		return text;
 	}
 }
