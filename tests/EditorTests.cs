@@ -12,11 +12,18 @@ public class EditorTests
 {
 	public const string Sample = "<?xml version=\"1.0\"?><catalog><book id=\"b1\"><title>XML Basics</title><!--note--></book></catalog>";
 
+	// As at a new start of the program: Configuration loads config.xml again on its next use.
+	static Configuration Restart()
+	{
+		typeof(Configuration).GetField("config", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		return Configuration.Instance();
+	}
+
 	// A fresh start: no config.xml, and Configuration loads it again on its next use.
 	public static Form1 Start(string xml = Sample)
 	{
 		File.Delete(Configuration.configFileName);
-		typeof(Configuration).GetField("config", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		Restart();
 		string path = Path.GetFullPath("editor-sample.xml");
 		File.WriteAllText(path, xml);
 		var form = new Form1(new[] { path, "" });
@@ -72,8 +79,7 @@ public class EditorTests
 			form.Location = new Point(20, 30);
 			form.Close();
 		}
-		typeof(Configuration).GetField("config", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		Configuration again = Configuration.Instance();
+		Configuration again = Restart();
 		Assert.False(again.vwShowAttribute);
 		Assert.Equal(7, again.numIndent);
 		using (var next = new Form1(new string[0]))
