@@ -84,6 +84,7 @@ public class EditorTests
 		Assert.Equal(7, again.numIndent);
 		using (var next = new Form1(new string[0]))
 		{
+			next.Show();
 			Assert.Equal(new Size(500, 300), next.Size);
 			Assert.Equal(new Point(20, 30), next.Location);
 		}

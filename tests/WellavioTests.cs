@@ -81,6 +81,12 @@ public class XmlRecordTests
 		Assert.True(f.Next());
 		Assert.Equal("b", f.getValue("NAME"));
 		Assert.False(f.Next());
+
+		var indented = new xmlrst("<T>\n  <Row>\n    <ID>7</ID>\n    <NAME>c</NAME>\n  </Row>\n</T>\n", "Row");
+		Assert.True(indented.Next());
+		Assert.Equal("7", indented.getValue("ID"));
+		Assert.Equal("c", indented.getValue("NAME"));
+		Assert.False(indented.Next());
 	}
 
 	[Fact]
@@ -102,13 +108,14 @@ public class XmlRecordTests
 	[Fact]
 	public void PivotsWithAndWithoutAnXField()
 	{
-		string xml = "<d><T><Y>a</Y><X>1</X><V>5</V></T><T><Y>a</Y><X>2</X><V>6</V></T><T><Y>b</Y><X>2</X><V>7</V></T><T><Y>b</Y><X>2</X><V>8</V></T></d>";
+		string xml = "<d>\n <T><Y>Kyoto</Y><X>Tea</X><V>5</V></T>\n <T><Y>Osaka</Y><X>Rice</X><V>6</V></T>\n <T><Y>Osaka</Y><X>Tea</X><V>7</V></T>\n <T><Y>Osaka</Y><X>Tea</X><V>8</V></T>\n</d>\n";
 		var flat = XmlToPivotTable.ChgPivot(xml, "T", "V", "Y", null);
+		Assert.Equal(5, flat.Length);
 		Assert.Equal(new[] { "-", "-" }, flat[0]);
-		Assert.Equal(new[] { "b", "8" }, flat[4]);
+		Assert.Equal(new[] { "Osaka", "8" }, flat[4]);
 		var grid = XmlToPivotTable.ChgPivot(xml, "T", "V", "Y", "X");
-		Assert.Equal(new[] { "-", "1", "2" }, grid[0]);
-		Assert.Equal(new[] { "a", "5", "6" }, grid[1]);
-		Assert.Equal(new[] { "b", "0", "8" }, grid[2]);
+		Assert.Equal(new[] { "-", "Rice", "Tea" }, grid[0]);
+		Assert.Equal(new[] { "Kyoto", "0", "5" }, grid[1]);
+		Assert.Equal(new[] { "Osaka", "6", "8" }, grid[2]);
 	}
 }

@@ -47,19 +47,6 @@ namespace xml
 			InitializeComponent();
 			this.config = Configuration.Instance();
 
-			if(this.config.vwMemoryWindowSize)
-			{
-				if(!this.config.vwWindowSize.IsEmpty)
-				{
-					this.Size = this.config.vwWindowSize;
-				}
-				if(!this.config.vwWindowLocation.IsEmpty)
-				{
-					this.StartPosition = FormStartPosition.Manual;
-					this.Location = this.config.vwWindowLocation;
-				}
-			}
-
 			if(args.Length > 0 && args[0] != "")
 			{
 				this.OpenFile(args[0]);
@@ -185,6 +172,7 @@ namespace xml
 			this.Name = "Form1";
 			this.Text = "XML エディタ";
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.Form1_Closing);
+			this.Load += new System.EventHandler(this.Form1_Load);
 			this.ResumeLayout(false);
 
 		}
@@ -544,6 +532,22 @@ namespace xml
 		}
 
 		#endregion
+
+		private void Form1_Load(object sender, System.EventArgs e)
+		{
+			if(this.config.vwMemoryWindowSize)
+			{
+				if(!this.config.vwWindowSize.IsEmpty)
+				{
+					this.Size = this.config.vwWindowSize;
+				}
+				if(!this.config.vwWindowLocation.IsEmpty)
+				{
+					this.StartPosition = FormStartPosition.Manual;
+					this.Location = this.config.vwWindowLocation;
+				}
+			}
+		}
 
 		private void Form1_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{

@@ -176,10 +176,9 @@ namespace wellavio.Xml
 
 					for(int i=0;i<a2.Count;i++)
 					{
-						// Takes only the first and last character of the pair string, so the
-						// matches below succeed only for one-character values.
-						string ab =a2[i].ToString().Substring(0,1);
-						string ae =a2[i].ToString().Substring(a2[i].ToString().Length-1,1);
+						// Takes the values before and after "->->->" in the pair string.
+						string ab =a2[i].ToString().Substring(0,a2[i].ToString().IndexOf("->->->"));
+						string ae =a2[i].ToString().Substring(a2[i].ToString().IndexOf("->->->")+6);
 						int nab = -1;
 						int nae = -1;
 						for(int k=0;k<a1.Count;k++)

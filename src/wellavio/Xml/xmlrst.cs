@@ -45,6 +45,7 @@ namespace wellavio.Xml
 				readXml = new XmlTextReader(pXml);
 			else
 				readXml = new XmlTextReader(new System.IO.StringReader(pXml));
+			readXml.WhitespaceHandling = WhitespaceHandling.None;
 		}
 
 		public string getValue(string Field,string Default)
