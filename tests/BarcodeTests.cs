@@ -40,6 +40,13 @@ public class BarcodeTests
 		}
 	}
 
+	static void FillHeadersOnly()
+	{
+		X.Clear();
+		X.barcodenoruleHeader.Add(new BarcodeNoRuleHeader { Code = "H1" });
+		X.barcodenoruleHeader.Add(new BarcodeNoRuleHeader { Code = "H2" });
+	}
+
 	[Fact]
 	public void LogonAndCheckMessagesKeepEmptyElementsAndEscape()
 	{
@@ -61,6 +68,9 @@ public class BarcodeTests
 		xml = X.CreateInrOrderXML("u", "co", "RULE", "k", "Y");
 		Assert.Equal("CODE,SUPPLIERCODE,DISCHARGEPORT,FACTORY,INVOICENO=I2,PALLETQTY", Names(Node(xml, "/XML/CONTENTLIST/CONTENT[2]/HEADER")));
 		Assert.Equal("PALLETNO=P2,PO,SKU=K2,QUANTITY=1,CARTONNO=C2,PACKQTY,WEIGHT,VOLUME,FIELD10=F2", Names(Node(xml, "/XML/CONTENTLIST/CONTENT[2]/DETAIL")));
+
+		FillHeadersOnly();
+		Assert.Equal("H2", Node(X.CreateInrOrderXML("u", "co", "NORULE", "k", "Y"), "/XML/CONTENTLIST/CONTENT[2]/HEADER/CODE").InnerText);
 	}
 
 	[Fact]
@@ -76,6 +86,9 @@ public class BarcodeTests
 		xml = X.CreateOutPikOrderXML("u", "co", "RULE", "k", "N");
 		Assert.Equal("CODE,DISCHARGEPORT,FACTORY,PALLETQTY", Names(Node(xml, "/XML/CONTENTLIST/CONTENT[1]/HEADER")));
 		Assert.Equal("PALLETNO=P1,PO,SKU=K1,QUANTITY=1,CARTONNO=C1,PACKQTY,SUPPLIERCODE,SUPPLIERNAME,INVOICENO=I1,FIELD10=F1", Names(Node(xml, "/XML/CONTENTLIST/CONTENT[1]/DETAIL")));
+
+		FillHeadersOnly();
+		Assert.Equal("H2", Node(X.CreateOutPikOrderXML("u", "co", "NORULE", "k", "N"), "/XML/CONTENTLIST/CONTENT[2]/HEADER/CODE").InnerText);
 	}
 
 	[Fact]
@@ -98,10 +111,11 @@ public class BarcodeTests
 		if (Directory.Exists(Path.Combine(Dir, "INIP"))) Directory.Delete(Path.Combine(Dir, "INIP"), true);
 		if (Directory.Exists(Path.Combine(Dir, "QC"))) Directory.Delete(Path.Combine(Dir, "QC"), true);
 		File.WriteAllText(Path.Combine(Directory.CreateDirectory(inip).FullName, "A1_20000101_W.xml"), "<old/>");
+		File.WriteAllText(Path.Combine(inip, "XA1_20000101_S.xml"), "<other/>");
 
 		Assert.True(X.SaveXML("A1", "INIP", "co", "<a>1</a>", true));
 		Assert.True(X.SaveXML("A1", "INIP", "co", "<a>2</a>", false));
-		Assert.Equal(new[] { "A1_" + date + "_S.xml", "A1_" + date + "_W.xml" }, Directory.GetFiles(inip).Select(Path.GetFileName).OrderBy(n => n).ToArray());
+		Assert.Equal(new[] { "A1_" + date + "_S.xml", "A1_" + date + "_W.xml", "XA1_20000101_S.xml" }, Directory.GetFiles(inip).Select(Path.GetFileName).OrderBy(n => n).ToArray());
 		Assert.Equal("<a>1</a>", File.ReadAllText(Path.Combine(inip, "A1_" + date + "_W.xml")));
 
 		Assert.True(X.SaveXML("ignored", "QC", "co", "<q>1</q>", true));
@@ -112,6 +126,7 @@ public class BarcodeTests
 		long before = File.Exists(log) ? new FileInfo(log).Length : 0;
 		Assert.False(X.SaveXML("A1", "INIP", "co", "<a>", true));
 		Assert.Contains("XmlException", File.ReadAllText(log).Substring((int)before));
+		Assert.Equal("<a>1</a>", File.ReadAllText(Path.Combine(inip, "A1_" + date + "_W.xml")));
 	}
 
 	[Fact]

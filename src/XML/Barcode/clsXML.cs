@@ -5,6 +5,7 @@ using System.Xml;
 using Log;
 using System.Reflection;
 using System.IO;
+using System.Text.RegularExpressions;
 
 namespace Xml
 {
@@ -523,9 +524,9 @@ namespace Xml
 
                                 j++;
                             }
-
-                            i++;
                         }
+
+                        i++;
                     }
                 }
                 else
@@ -631,9 +632,9 @@ namespace Xml
 
                                 j++;
                             }
-
-                            i++;
                         }
+
+                        i++;
                     }
                 }
 
@@ -844,9 +845,9 @@ namespace Xml
 
                                 j++;
                             }
-
-                            i++;
                         }
+
+                        i++;
                     }
                 }
                 else
@@ -943,9 +944,9 @@ namespace Xml
 
                                 j++;
                             }
-
-                            i++;
                         }
+
+                        i++;
                     }
                 }
 
@@ -1118,6 +1119,10 @@ namespace Xml
                     Directory.CreateDirectory(sysPath + @"\" + type + @"\" + company);
                 }
 
+                // The string is parsed and written back out by XmlDocument. Null or malformed xml
+                // throws before any earlier file is deleted, which is logged and reported as false.
+                xmldoc.LoadXml(xml);
+
                 // Only files directly inside the company folder are scanned, not subfolders.
                 string[] localFiles = Directory.GetFiles(sysPath + @"\" + type + @"\" + company);
 
@@ -1132,7 +1137,7 @@ namespace Xml
                     {
                         // For non-QC types the date is not part of the match. An earlier file for
                         // the same code and suffix is removed whatever day it was written.
-                        if (strfilename.Contains(code) && strfilename.Contains(sendtype))
+                        if (Regex.IsMatch(strfilename, "^" + Regex.Escape(code) + @"_\d*" + sendtype + @"\.xml$"))
                         {
                             File.Delete(sysPath + @"\" + type + @"\" + company + @"\" + strfilename);
                             // Only the first matching file is deleted. Any further matches stay in
@@ -1152,9 +1157,6 @@ namespace Xml
                     }
                 }
 
-                // The string is parsed and written back out by XmlDocument. Null or malformed xml
-                // throws, which is logged and reported as false.
-                xmldoc.LoadXml(xml);
                 if (isSended)
                 {
                     if (type != "QC")
