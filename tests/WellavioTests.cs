@@ -117,5 +117,7 @@ public class XmlRecordTests
 		Assert.Equal(new[] { "-", "Rice", "Tea" }, grid[0]);
 		Assert.Equal(new[] { "Kyoto", "0", "5" }, grid[1]);
 		Assert.Equal(new[] { "Osaka", "6", "8" }, grid[2]);
+		var partial = XmlToPivotTable.ChgPivot("<d><T><Y>Nara</Y><V>1</V></T><T><Y>Kyoto</Y><X>Tea</X><V>5</V></T></d>", "T", "V", "Y", "X");
+		Assert.Equal(new[] { new[] { "-", "Tea" }, new[] { "Kyoto", "5" } }, partial);
 	}
 }

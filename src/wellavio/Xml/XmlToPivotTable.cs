@@ -63,6 +63,10 @@ namespace wellavio.Xml
 				{
 					string tmpy=vrst.getValue(GroupYField);
 					string tmpx=vrst.getValue(GroupXField);
+					// A record without the Y or X field has no cell, so it is left out here as in the
+					// second pass.
+					if(tmpy==null||tmpx==null)
+						continue;
 
 					bool notfind = false;
 					for(int i=0;i<mepy.Count;i++)

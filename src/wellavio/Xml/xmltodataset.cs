@@ -78,6 +78,7 @@ namespace wellavio.Xml
 					}
 				}
 			}
+			readXml.Close();
 		}
 
 		/// <summary>
@@ -125,6 +126,7 @@ namespace wellavio.Xml
 						}
 					}
 			}
+			readXml.Close();
 			// Marks the loaded rows as unchanged, so later edits are the only pending changes.
 			vtbl.AcceptChanges();
 		}
