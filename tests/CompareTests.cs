@@ -21,5 +21,13 @@ public class CompareTests
 		Assert.True(c.CompareVersions("S1", "T1", 1, 2));
 		Assert.False(c.CompareVersions("S2", "T2", 1, 2));
 		Assert.False(c.CompareVersions(" ", "", 1, 2));
+
+		// A table's scan ends with the table, in both files.
+		string b = "<?xml version=\"1.0\"?><ROOT><SECTION ID=\"S1\"><TABLE ID=\"T1\"><CHK>1</CHK></TABLE></SECTION>"
+			+ "<SECTION ID=\"S2\"><CHK>2</CHK><TABLE ID=\"T2\"><CHK>2</CHK></TABLE></SECTION><SECTION ID=\"S3\"><CHK>2</CHK></SECTION></ROOT>";
+		File.WriteAllText("d:/IBM_2668H2U_99C4089_12350415.XML", b);
+		File.WriteAllText("d:/IBM_2668H2U_99C4089_12350415_1.XML", b.Replace("<CHK>1</CHK>", "<CHK>2</CHK>").Replace("<TABLE ID=\"T2\"><CHK>2</CHK>", "<TABLE ID=\"T2\">"));
+		Assert.False(c.CompareVersions("S1", "T1", 1, 2));
+		Assert.False(c.CompareVersions("S2", "T2", 1, 2));
 	}
 }

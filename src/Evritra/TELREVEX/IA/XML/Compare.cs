@@ -22,6 +22,7 @@ namespace Evritra.TELREVEX.IA.XML
 		/// </summary>
 		public bool  CompareVersions(string strSectionName,string strTableName,int intVersion1,int intVersion2)
 		{
+			XmlTextReader xtr = null;
 			try
 			{
 				bool blnResult = false;
@@ -29,7 +30,7 @@ namespace Evritra.TELREVEX.IA.XML
 				{					
 					string strXMLFileName = ConfigurationSettings.AppSettings["MetaDataFileName"];
 
-					XmlTextReader xtr = new XmlTextReader("d:\\" + "IBM_2668H2U_99C4089_12350415" +".XML");
+					xtr = new XmlTextReader("d:\\" + "IBM_2668H2U_99C4089_12350415" +".XML");
 					// A null resolver means no external entities or DTDs are fetched while
 					// parsing.
 					xtr.XmlResolver = null;
@@ -54,6 +55,7 @@ namespace Evritra.TELREVEX.IA.XML
 										{
 											while(xtr.Read())
 											{
+												if (xtr.NodeType == XmlNodeType.EndElement && xtr.Name.Trim()=="TABLE") break;
 												if (xtr.NodeType == XmlNodeType.Element)
 												{
 													if(xtr.Name.Trim()=="TABLE") break;
@@ -99,6 +101,13 @@ namespace Evritra.TELREVEX.IA.XML
 				System.Console.WriteLine("Error:" + ex.Message);
 				return false;
 			}
+			finally
+			{
+				if(xtr != null)
+				{
+					xtr.Close();
+				}
+			}
 		}
 
 		/// <summary>
@@ -107,13 +116,14 @@ namespace Evritra.TELREVEX.IA.XML
 		/// </summary>
 		private string GetCHK(string strSectionName, string strTableName, int intVersion)
 		{
+			XmlTextReader xtr = null;
 			try
 			{
 				if(strSectionName.Trim() != "")
 				{
 					string strXMLFileName = ConfigurationSettings.AppSettings["MetaDataFileName"];
 
-					XmlTextReader xtr = new XmlTextReader("d:\\" + "IBM_2668H2U_99C4089_12350415_1" + ".XML");
+					xtr = new XmlTextReader("d:\\" + "IBM_2668H2U_99C4089_12350415_1" + ".XML");
 					xtr.XmlResolver = null;
 					xtr.Read();
 					while (xtr.Read())
@@ -131,13 +141,13 @@ namespace Evritra.TELREVEX.IA.XML
 										{
 											while(xtr.Read())
 											{
+												if (xtr.NodeType == XmlNodeType.EndElement && xtr.Name.Trim()=="TABLE") break;
 												if (xtr.NodeType == XmlNodeType.Element)
 												{
 													if(xtr.Name.Trim()=="TABLE") break;
 													if(xtr.Name.Trim()=="CHK")
 													{
-														// This early return leaves the reader open; only a
-														// full scan with no match reaches Close.
+														// The reader is closed in the finally block.
 														return xtr.ReadString();
 													}
 												}		
@@ -166,6 +176,13 @@ namespace Evritra.TELREVEX.IA.XML
 			catch(System.Exception ex)
 			{
 				System.Console.WriteLine("Error:" + ex.Message);
+			}
+			finally
+			{
+				if(xtr != null)
+				{
+					xtr.Close();
+				}
 			}
 			return "";
 		}

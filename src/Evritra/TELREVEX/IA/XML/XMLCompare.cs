@@ -320,8 +320,12 @@ namespace Evritra.TELREVEX.IA.XML
 				{
 					return false;
 				}
-				while (xtrBase.Read())
+				// Skip already moves to the node after the skipped element, so that node is taken
+				// as it is instead of reading past it.
+				bool blnSkipped = false;
+				while (blnSkipped || xtrBase.Read())
 				{	
+					blnSkipped = false;
 					objType = xtrBase.NodeType;
 					if(objType == XmlNodeType.Element || objType == XmlNodeType.Text || objType == XmlNodeType.EndElement)
 					{
@@ -354,6 +358,7 @@ namespace Evritra.TELREVEX.IA.XML
                                // Skip moves past the whole non-matching section, so its tables are
                                // never checked.
                                xtrBase.Skip();
+                               blnSkipped = true;
 							}
 						}
 						else if(iTFlag == 0 && iWFlag > 0)
@@ -470,8 +475,11 @@ namespace Evritra.TELREVEX.IA.XML
 				xtrBase = new XmlTextReader(strBasePath);
 				xtrBase.XmlResolver = null;
 				xtrBase.Read();
-				while (xtrBase.Read())
+				// As in CompareVersions, the node that Skip lands on is taken without another Read.
+				bool blnSkipped = false;
+				while (blnSkipped || xtrBase.Read())
 				{	
+					blnSkipped = false;
 					objType = xtrBase.NodeType;
 					if(objType == XmlNodeType.Element || objType == XmlNodeType.Text || objType == XmlNodeType.EndElement)
 					{
@@ -502,6 +510,7 @@ namespace Evritra.TELREVEX.IA.XML
 							else if(strNodeName.ToUpper() == "SECTION" && objType == XmlNodeType.Element)
 							{
 								xtrBase.Skip();
+								blnSkipped = true;
 							}
 						}
 						else if(iTFlag == 0 && iWFlag > 0)//end-section found
@@ -521,6 +530,7 @@ namespace Evritra.TELREVEX.IA.XML
 								// TABLE matches, so only CHKs directly in the section can be
 								// returned.
 								xtrBase.Skip();
+								blnSkipped = true;
 							}
 						}
 						else if(iWFlag > 0)
