@@ -22,11 +22,11 @@ public class UserformTests
 			Ui.Click(categories, categories.Items[3]);
 			Assert.Equal(new[] { "Boris|Work|5550 1234", "Chen|Work|7922 0202" }, Rows(entries));
 			Ui.Click(categories, categories.Items[0]);
-			Assert.Equal(4, entries.Items.Count);
+			Assert.Equal(5, entries.Items.Count);
 			Ui.Click(categories, categories.Items[1]);
 			Assert.Equal(new[] { "Anna|Family|7922 0101", "Chen|Work|7922 0202" }, Rows(entries));
 			Ui.Click(categories, categories.Items[4]);
-			Assert.Empty(entries.Items);
+			Assert.Equal(new[] { "Emil|Club|110" }, Rows(entries));
 		}
 	}
 }

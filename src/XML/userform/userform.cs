@@ -34,9 +34,8 @@ void User(XmlNode xnod, int level)
     c=xnod.InnerText;
     if (xnod.Name == "NUMBER")
     {
-        // Every NUMBER text needs at least four characters, or Substring throws and the remaining
-        // rows are not listed.
-        nu= xnod.InnerText.Substring(0, 4);
+        // The first four characters, or the whole text when it is shorter.
+        nu= xnod.InnerText.Substring(0, Math.Min(4, xnod.InnerText.Length));
         // The names All and MyNet are tested before category matching, so a real category with
         // either name gets the special filter instead.
         if ("All" == cat)
