@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Linq;
@@ -21,7 +22,8 @@ namespace XML
             PrzechowywanieGeometriiOkna.ZastosujUstawieniaZPlikuXML(this);
             tbTytułOkna.Text= this.Title;
            
-            XDocument kursyWalut = XDocument.Load("http://www.nbp.pl/kursy/xml/c001z230102.xml");
+            // Loaded in the background, so that a slow or missing network neither blocks nor ends the start.
+            Task<XDocument> kursyWalut = Task.Run(() => XDocument.Load("http://www.nbp.pl/kursy/xml/c001z230102.xml"));
         }
 
         private void Window_Closed(object sender, EventArgs e)
