@@ -113,11 +113,15 @@ namespace XML
                 var locations = xmlLocation.path.Trim().TrimEnd(new char[]{'\\'}).TrimStart(new char[]{'\\'}).Split('\\');
 
                 //Check if path starts at the root node and if so, use the same collection of XElements that represents 
-                //all child nodes under root.
+                //all child nodes under root; otherwise start at every element named like the first path entry, as Modify does.
                 
-                if (xmlLocation.pathStartsAtRoot == "true")
+                if (xmlLocation.pathStartsAtRoot != "false")
                 {
                     _inputDocumentRoot = _xmlObject.Elements().Select(root => root);
+                }
+                else
+                {
+                    _inputDocumentRoot = _xmlObject.Descendants(_namespace + locations[0]).Select(start => start);
                 }
 
                 //Recursively get all target node objects of type XElement. If more than one element has the same name,
@@ -131,6 +135,7 @@ namespace XML
 
                 foreach (XNode xText in targetValue)
                 {
+                    retValue += ((XText)xText).Value;
                 }
 
             }
