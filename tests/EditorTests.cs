@@ -96,6 +96,7 @@ public class EditorTests
 		using (Form1 form = Start())
 		{
 			Configuration conf = Configuration.Instance();
+			Registry.ClassesRoot.CreateSubKey(".zzo").SetValue("", "Other.Document");
 			using (var d = new ConfigDialog(ref conf))
 			{
 				d.Show(form);
@@ -106,7 +107,9 @@ public class EditorTests
 				Click(d, "btAddExt");
 				box.Text = "zzt";
 				Click(d, "btAddExt");
-				Assert.Equal(new[] { ".xml", ".xsl", ".xhtml", ".xsd", ".zzt" }, list.Items.Cast<string>());
+				box.Text = "zzo";
+				Click(d, "btAddExt");
+				Assert.Equal(new[] { ".xml", ".xsl", ".xhtml", ".xsd", ".zzt", ".zzo" }, list.Items.Cast<string>());
 
 				string lnk = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.SendTo), "XMLEDITOR.NET.lnk");
 				list.SetItemChecked(4, true);
@@ -123,6 +126,8 @@ public class EditorTests
 				Assert.Null(Registry.ClassesRoot.OpenSubKey(".zzt"));
 				Assert.Null(Registry.ClassesRoot.OpenSubKey("XmlEditor.Net.Document"));
 				Assert.False(File.Exists(lnk));
+				Assert.Equal("Other.Document", Registry.ClassesRoot.OpenSubKey(".zzo").GetValue(""));
+				Registry.ClassesRoot.DeleteSubKey(".zzo");
 			}
 		}
 	}
@@ -139,6 +144,12 @@ public class EditorTests
 		var records = new RecordListDialog();
 		records.Show();
 		Ui.Raise(Ui.Get<ListBox>(records, "listBox1"), "OnLeave");
+		Assert.True(records.IsDisposed);
+
+		// Another window taking the focus deactivates the pop-up.
+		records = new RecordListDialog();
+		records.Show();
+		Ui.Raise(records, "OnDeactivate");
 		Assert.True(records.IsDisposed);
 	}
 }

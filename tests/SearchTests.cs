@@ -118,6 +118,12 @@ public class SearchTests
 			Assert.Equal("3個のノードを置換しました。", Click(d, "btReplaceAll"));
 			Assert.Equal(new[] { "<?xml version=\"1.0\"?>", "catalog", " book", "  @id = \"x1\"", "  @lang = \"en\"", "  name", "   XML Advanced",
 				" book", "  @id = \"B2\"", "  name", "   Trees and xml", "  XML note", " journal", "  @id = \"m1\"", "  name", "   Basic XML" }, EditorTests.Tree(form));
+
+			Set(d, "テキスト", "完全一致", "Trees and xml", fromRoot: true);
+			Click(d, "btSearchNext");
+			Ui.Get<ComboBox>(d, "cbNewString").Text = "Forests";
+			Assert.Equal("1個のノードを置換しました。", Click(d, "btReplaceAll"));
+			Assert.Equal("   Forests", EditorTests.Tree(form)[10]);
 			d.Close();
 		}
 	}

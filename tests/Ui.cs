@@ -15,7 +15,7 @@ static class Ui
 
 	public static void Raise(Control control, string onEvent)
 	{
-		typeof(Control).GetMethod(onEvent, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { System.EventArgs.Empty });
+		control.GetType().GetMethod(onEvent, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { System.EventArgs.Empty });
 	}
 
 	// A left click on an item: it takes the focus and the mouse comes up over it.

@@ -117,6 +117,7 @@ namespace xml
 					{
 						chkStat = CheckState.Checked;
 					}
+					regAssoc.Close();
 				}
 				this.checkedListBox1.SetItemCheckState(cnt, chkStat);
 			}
@@ -685,7 +686,8 @@ namespace xml
 				{
 					string		keyName = (string)checkedListBox1.Items[cnt];
 					regFileType = Registry.ClassesRoot.OpenSubKey(keyName, true);
-					if(regFileType != null)
+					// 他のアプリケーションに関連付けられている拡張子はそのまま
+					if(regFileType != null && (string)regFileType.GetValue("") == DOCTYPE)
 					{
 						// A key with subkeys is also used by other applications and cannot be
 						// removed with DeleteSubKey, so only its default value is cleared. A key
@@ -701,15 +703,20 @@ namespace xml
 							Registry.ClassesRoot.DeleteSubKey((string)checkedListBox1.Items[cnt]);
 						}
 					}
+					if(regFileType != null)
+					{
+						regFileType.Close();
+					}
 				}
 				
 
-				// Every listed extension was detached in the loop above; only the checked ones are
-				// now pointed back at DOCTYPE.
+				// Every listed extension that pointed at DOCTYPE was detached in the loop above; only
+				// the checked ones are now pointed back at DOCTYPE.
 				foreach(string ob in checkedListBox1.CheckedItems)
 				{
 					regFileType = Registry.ClassesRoot.CreateSubKey(ob);
 					regFileType.SetValue("" , DOCTYPE);
+					regFileType.Close();
 				}
 
 				// regFileType is non-null here if any extension was written or an existing

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 namespace xml
 {
 	/// <summary>
-	/// Borderless pop-up list that closes as soon as the list box loses focus.
+	/// Borderless pop-up list that closes as soon as the list box or the pop-up loses focus.
 	/// </summary>
 	public class RecordListDialog : System.Windows.Forms.Form
 	{
@@ -78,13 +78,15 @@ namespace xml
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Name = "RecordListDialog";
             this.Text = "RecordListDialog";
+            this.Deactivate += new System.EventHandler(this.listBox1_Leave);
             this.ResumeLayout(false);
 
         }
 		#endregion
 
         /// <summary>
-        /// Leaving the list is the only close path shown, so the pop-up behaves like a drop-down.
+        /// Leaving the list, or another window taking the focus, closes the pop-up, so it behaves
+        /// like a drop-down.
         /// </summary>
         private void listBox1_Leave(object sender, EventArgs e)
         {

@@ -486,7 +486,7 @@ namespace xml
             ckSearchFromRoot.Checked = true;
             CheckCondition checkCondition = TextCompare.GetCheckCondition(cbCompareOption.Text);
 
-            ((Form1)Owner).ReplaceSelectedNode(
+            bool replaced = ((Form1)Owner).ReplaceSelectedNode(
                 nodeType,
                 newString,
                 keyName,
@@ -494,9 +494,9 @@ namespace xml
                 !ckDistinctCase.Checked,
                 checkCondition);
 
-            // The replace before the loop is not counted, so the total shown covers only matches
-            // found in the loop.
-            int replaceCount = 0;
+            // The replace before the loop is counted too, so the tree is updated and the total
+            // shown even when the selected node was the only match.
+            int replaceCount = replaced ? 1 : 0;
 
             while (this.Search(false))
             {
