@@ -24,7 +24,7 @@ namespace wellavio.Xml
 				ArrayList mep=new ArrayList();
 				ArrayList mepval=new ArrayList();
 
-				xmlrst vrst=new xmlrst(XmlData.ToString(),Line);
+				xmlrst vrst=new xmlrst(XmlData,Line);
 				while(vrst.Next())
 				{
 					string tmpy=vrst.getValue(GroupYField);
@@ -58,7 +58,7 @@ namespace wellavio.Xml
 				string lastmy = "";
 				string lastmx = "";
 
-				xmlrst vrst=new xmlrst(XmlData.ToString(),Line);
+				xmlrst vrst=new xmlrst(XmlData,Line);
 				while(vrst.Next())
 				{
 					string tmpy=vrst.getValue(GroupYField);
@@ -68,41 +68,41 @@ namespace wellavio.Xml
 					if(tmpy==null||tmpx==null)
 						continue;
 
-					bool notfind = false;
+					bool found = false;
 					for(int i=0;i<mepy.Count;i++)
-						if(((string)mepy[i]).Equals(tmpy))
-							notfind=true;
+						if(mepy[i].Equals(tmpy))
+							found=true;
 						
-					if(!notfind)
+					if(!found)
 						mepy.Add(tmpy);
 
-					notfind = false;
+					found = false;
 					for(int i=0;i<mepx.Count;i++)
-						if(((string)mepx[i]).Equals(tmpx))
-							notfind=true;
+						if(mepx[i].Equals(tmpx))
+							found=true;
 						
-					if(!notfind)
+					if(!found)
 						mepx.Add(tmpx);
 
 					if((!lastmx.Equals(""))&&lastmy.Equals(tmpy))
 					{
-						notfind=false;
+						found=false;
 						for(int i=0;i<mepxb.Count;i++)
-							if(((string)mepxb[i]).Equals(lastmx+"->->->"+tmpx))
-								notfind=true;
+							if(mepxb[i].Equals(lastmx+"->->->"+tmpx))
+								found=true;
 
-						if(!notfind)
+						if(!found)
 							mepxb.Add(lastmx+"->->->"+tmpx);
 					}
 
 					if((!lastmy.Equals(""))&&lastmx.Equals(tmpx))
 					{
-						notfind=false;
+						found=false;
 						for(int i=0;i<mepyb.Count;i++)
-							if(((string)mepyb[i]).Equals(lastmy+"->->->"+tmpy))
-								notfind=true;
+							if(mepyb[i].Equals(lastmy+"->->->"+tmpy))
+								found=true;
 
-						if(!notfind)
+						if(!found)
 							mepyb.Add(lastmy+"->->->"+tmpy);
 					}
 						
@@ -132,20 +132,20 @@ namespace wellavio.Xml
 				
 				// Second pass over the same XML, to place each value. When a (Y, X) pair repeats,
 				// the last record wins.
-				xmlrst vrstb=new xmlrst(XmlData.ToString(),Line);
+				xmlrst vrstb=new xmlrst(XmlData,Line);
 				while(vrstb.Next())
 				{
 					string tmpy=vrstb.getValue(GroupYField);
 					string tmpx=vrstb.getValue(GroupXField);
 					string tmpv=vrstb.getValue(ValueField);
 					
-					int add1=-1;
-					int add2=-1;
+					int yIndex=-1;
+					int xIndex=-1;
 
 					for(int i=0;i<mepy.Count;i++)
 						if(mepy[i].Equals(tmpy))
 						{
-							add1=i;
+							yIndex=i;
 							// Pushes i past the end to stop the search at the first match.
 							i=mepy.Count+100;
 						}
@@ -153,12 +153,12 @@ namespace wellavio.Xml
 					for(int i=0;i<mepx.Count;i++)
 						if(mepx[i].Equals(tmpx))
 						{
-							add2=i;
+							xIndex=i;
 							i=mepx.Count+100;
 						}
 					
-					if(add1>=0&&add2>=0)
-						retString[add1+1][add2+1]=tmpv;
+					if(yIndex>=0&&xIndex>=0)
+						retString[yIndex+1][xIndex+1]=tmpv;
 				}
 				retString[0][0]="-";
 				return retString;
