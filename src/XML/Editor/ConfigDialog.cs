@@ -700,7 +700,7 @@ namespace xml
 						else
 						{
 							// 他の依存対象なし
-							Registry.ClassesRoot.DeleteSubKey((string)checkedListBox1.Items[cnt]);
+							Registry.ClassesRoot.DeleteSubKey(keyName);
 						}
 					}
 					if(regFileType != null)
@@ -728,7 +728,7 @@ namespace xml
 
 					//
 					// update registory.
-					SHChangeNotify(SHCNE_ASSOCCHANGED, SHCNF_IDLIST, null, (IntPtr)0);
+					SHChangeNotify(SHCNE_ASSOCCHANGED, SHCNF_IDLIST, null, IntPtr.Zero);
 				}
 
 				//

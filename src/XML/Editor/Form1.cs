@@ -525,8 +525,7 @@ namespace xml
 
 		private void menuConfig_Click(object sender, System.EventArgs e)
 		{
-			Configuration conf = this.config;
-			ConfigDialog dialog = new ConfigDialog(ref conf);
+			ConfigDialog dialog = new ConfigDialog(ref this.config);
 			dialog.Owner = this;
 			dialog.ShowDialog(this);
 		}

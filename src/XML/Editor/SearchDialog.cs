@@ -391,11 +391,11 @@ namespace xml
             }
             else
             {
-                CheckCondition compareResult = TextCompare.GetCheckCondition(cbCompareOption.Text);
+                CheckCondition checkCondition = TextCompare.GetCheckCondition(cbCompareOption.Text);
                 nodeType = ((XmlNodeTypeVO)cbNodeType.SelectedItem).NodeType;
                 // The owner's flag has the opposite sense to the check box: true means case is
                 // ignored.
-                bool distinctCase = !ckDistinctCase.Checked;
+                bool ignoreCase = !ckDistinctCase.Checked;
                 bool searchFromRoot = ckSearchFromRoot.Checked;
                 string nodeTypeName = cbNodeType.Text;
                 keyName = null;
@@ -416,7 +416,7 @@ namespace xml
                 }
                 // Search from root applies to this search only; clearing it lets the next search
                 // continue from the current node.
-                var rtn = ((Form1)Owner).SearchNode(nodeType, keyName, keyValue, distinctCase, searchFromRoot, compareResult, showMessage);
+                var rtn = ((Form1)Owner).SearchNode(nodeType, keyName, keyValue, ignoreCase, searchFromRoot, checkCondition, showMessage);
                 ckSearchFromRoot.Checked = false;
                 return rtn;
             }
@@ -450,7 +450,7 @@ namespace xml
                 return;
             }
             string newString = cbNewString.Text;
-            CheckCondition compareResult = TextCompare.GetCheckCondition(cbCompareOption.Text);
+            CheckCondition checkCondition = TextCompare.GetCheckCondition(cbCompareOption.Text);
 
             // Uses nodeType, keyName and keyValue from the previous Search, so a replace acts on
             // the last match found.
@@ -460,7 +460,7 @@ namespace xml
                 keyName,
                 keyValue,
                 !ckDistinctCase.Checked,
-                compareResult))
+                checkCondition))
             {
                 //ツリービューを更新
                 ((Form1)Owner).UpdateSelectedTreeNode();
