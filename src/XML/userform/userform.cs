@@ -17,54 +17,53 @@ public class userform : System.Windows.Forms.Form {
 		private XCtrls.BitmapButton bitmapButton2;
 		private XCtrls.BitmapButton bitmapButton3;
 		private XCtrls.BitmapButton bitmapButton4;
-public string n;
-public string c;
-public string cat;
+public string entryName;
+public string entryCategory;
+public string selectedCategory;
 public string mask;
-public string nu;
-public int k;
-public int x;
+public string numberPrefix;
+public int categoryCount;
+public int row;
 
 void User(XmlNode xnod, int level)
 {
-    string lead = new string(' ', level * 2);
     if (xnod.Name == "NAME")
-    n=xnod.InnerText;
+    entryName=xnod.InnerText;
     if (xnod.Name == "CATEGORY")
-    c=xnod.InnerText;
+    entryCategory=xnod.InnerText;
     if (xnod.Name == "NUMBER")
     {
         // The first four characters, or the whole text when it is shorter.
-        nu= xnod.InnerText.Substring(0, Math.Min(4, xnod.InnerText.Length));
+        numberPrefix= xnod.InnerText.Substring(0, Math.Min(4, xnod.InnerText.Length));
         // The names All and MyNet are tested before category matching, so a real category with
         // either name gets the special filter instead.
-        if ("All" == cat)
+        if ("All" == selectedCategory)
         {
-          lv2.Items.Add(n);
-          // Items[x] is the row just added only while x equals lv2.Items.Count, which is why the
-          // list is cleared and x reset together.
-          lv2.Items[x].SubItems.Add(c);
-          lv2.Items[x].SubItems.Add(xnod.InnerText);
-          x++;
+          lv2.Items.Add(entryName);
+          // Items[row] is the row just added only while row equals lv2.Items.Count, which is why the
+          // list is cleared and row reset together.
+          lv2.Items[row].SubItems.Add(entryCategory);
+          lv2.Items[row].SubItems.Add(xnod.InnerText);
+          row++;
         }
-        else if (cat == "MyNet")
+        else if (selectedCategory == "MyNet")
         {
-            if ("7922" == nu)
+            if ("7922" == numberPrefix)
             {
-                lv2.Items.Add(n);
-                lv2.Items[x].SubItems.Add(c);
-                lv2.Items[x].SubItems.Add(xnod.InnerText);
-                x++;
+                lv2.Items.Add(entryName);
+                lv2.Items[row].SubItems.Add(entryCategory);
+                lv2.Items[row].SubItems.Add(xnod.InnerText);
+                row++;
             }
         }
            else
-        if (c==cat )
+        if (entryCategory==selectedCategory )
         {
 
-          lv2.Items.Add(n);
-          lv2.Items[x].SubItems.Add(c);
-          lv2.Items[x].SubItems.Add(xnod.InnerText);
-          x++;
+          lv2.Items.Add(entryName);
+          lv2.Items[row].SubItems.Add(entryCategory);
+          lv2.Items[row].SubItems.Add(xnod.InnerText);
+          row++;
         }
         }
     if (xnod.HasChildNodes)
@@ -80,12 +79,11 @@ void User(XmlNode xnod, int level)
 
 void AddChildren(XmlNode xnod, int level)
 {
-    string lead = new string(' ', level * 2);
     if (xnod.Name == "CATEGORY")
     {
         // Every CATEGORY at any depth becomes a row, duplicates included.
         lv1.Items.Add(xnod.InnerText);
-        k++;
+        categoryCount++;
     }
     if (xnod.HasChildNodes)
     {
@@ -322,7 +320,7 @@ void AddChildren(XmlNode xnod, int level)
 		}
 
 		private void userform_Load(object sender, System.EventArgs e) {
-            k = 0;
+            categoryCount = 0;
             // A relative name is resolved against the working directory.
             XmlTextReader xtr = new XmlTextReader("iCategory.xml");
             xtr.WhitespaceHandling = WhitespaceHandling.None;
@@ -337,8 +335,8 @@ void AddChildren(XmlNode xnod, int level)
     private void lv1_SubItemClicked(object sender, ListViewEx.SubItemEventArgs e)
     {
         lv2.Items.Clear();
-        x = 0;
-        cat = lv1.FocusedItem.Text;
+        row = 0;
+        selectedCategory = lv1.FocusedItem.Text;
         XmlTextReader xtr = new XmlTextReader("iBook.xml");
         xtr.WhitespaceHandling = WhitespaceHandling.None;
         xtr.XmlResolver = null;
