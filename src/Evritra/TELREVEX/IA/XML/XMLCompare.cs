@@ -94,7 +94,7 @@ namespace Evritra.TELREVEX.IA.XML
 						}
 						else if(objType == XmlNodeType.EndElement)
 						{
-							strCurrentEndName = (string)xtr.Name;
+							strCurrentEndName = xtr.Name;
 						}
 						
 						// Depth is taken from the current node. For Text it is one more than its
@@ -297,7 +297,7 @@ namespace Evritra.TELREVEX.IA.XML
 		{
 			XmlTextReader xtrBase = null;
 			bool blnResult = false;
-			int iWFlag = 0;
+			int iSFlag = 0;
 			int iTFlag = 0;
 			string strNodeName = "";
 			string strEndName = "";
@@ -344,14 +344,14 @@ namespace Evritra.TELREVEX.IA.XML
 						}
 						else if(objType == XmlNodeType.EndElement)
 						{
-							strEndName = (string)xtrBase.Name;
+							strEndName = xtrBase.Name;
 						}
 						iDepth = xtrBase.Depth;
-						if(iWFlag == 0)
+						if(iSFlag == 0)
 						{
 							if(strNodeName.ToUpper() == "SECTION" && strNodeID.ToLower() == strSectionName.ToLower())
 							{
-								iWFlag = (int)iDepth;						
+								iSFlag = iDepth;						
 							}
 							else if(strNodeName.ToUpper() == "SECTION" && objType == XmlNodeType.Element)
                             {
@@ -361,7 +361,7 @@ namespace Evritra.TELREVEX.IA.XML
                                blnSkipped = true;
 							}
 						}
-						else if(iTFlag == 0 && iWFlag > 0)
+						else if(iTFlag == 0 && iSFlag > 0)
 						{	
 							if(strEndName.ToUpper() == "SECTION" && objType == XmlNodeType.EndElement)
 							{
@@ -370,9 +370,9 @@ namespace Evritra.TELREVEX.IA.XML
 							}
 							if(strTableName.Trim()!="")
 							{
-								if(strNodeName.ToUpper() == "TABLE" && strNodeID.ToLower()==strTableName.Trim().ToLower() && iDepth == iWFlag+1)
+								if(strNodeName.ToUpper() == "TABLE" && strNodeID.ToLower()==strTableName.Trim().ToLower() && iDepth == iSFlag+1)
 								{
-									iTFlag = (int)iDepth;		
+									iTFlag = iDepth;		
 								}
 							}
 							else
@@ -381,14 +381,14 @@ namespace Evritra.TELREVEX.IA.XML
 								{
 									iTFlag = 0;
 								}
-								if(strNodeName.ToUpper() == "TABLE" && strNodeID != "" && iDepth == iWFlag+1)
+								if(strNodeName.ToUpper() == "TABLE" && strNodeID != "" && iDepth == iSFlag+1)
 								{
 									strCurrentTableName = strNodeID;
-									iTFlag = (int)iDepth;
+									iTFlag = iDepth;
 								}
 							}
 						}
-						else if(iWFlag > 0)
+						else if(iSFlag > 0)
 						{
 							if(strEndName.ToUpper() == "SECTION" && objType == XmlNodeType.EndElement)
 							{
@@ -407,8 +407,8 @@ namespace Evritra.TELREVEX.IA.XML
 								if(strNodeName.ToUpper() == "CHK" && iDepth == iTFlag+1 && strNodeText!="")
 								{
 									// Every matching CHK rescans the whole second snapshot.
-									string strCKH=GetCHK(strSectionName, strTableName, intVersion2);														
-									if(strNodeText.Trim()==strCKH)
+									string strCHK=GetCHK(strSectionName, strTableName, intVersion2);														
+									if(strNodeText.Trim()==strCHK)
 									{													
 										blnResult = true;
 									}
@@ -422,8 +422,8 @@ namespace Evritra.TELREVEX.IA.XML
 							{
 								if(strNodeName.ToUpper() == "CHK" && iDepth == iTFlag+1 && strNodeText!="")
 								{
-									string strCKH=GetCHK(strSectionName, strCurrentTableName, intVersion2);														
-									if(strNodeText.Trim()==strCKH)
+									string strCHK=GetCHK(strSectionName, strCurrentTableName, intVersion2);														
+									if(strNodeText.Trim()==strCHK)
 									{
 										blnResult = true;
 									}
@@ -459,7 +459,7 @@ namespace Evritra.TELREVEX.IA.XML
 		{
 			XmlTextReader xtrBase = null;
 			ArrayList al = new ArrayList();
-			int iWFlag = 0;
+			int iSFlag = 0;
 			int iTFlag = 0;
 			string strNodeName = "";
 			string strEndName = "";
@@ -498,14 +498,14 @@ namespace Evritra.TELREVEX.IA.XML
 						}
 						else if(objType == XmlNodeType.EndElement)
 						{
-							strEndName = (string)xtrBase.Name;
+							strEndName = xtrBase.Name;
 						}
 						iDepth = xtrBase.Depth;
-						if(iWFlag == 0)
+						if(iSFlag == 0)
 						{
 							if(strNodeName.ToUpper() == "SECTION" && strNodeID.ToLower() == strSectionName.ToLower())
 							{
-								iWFlag = (int)iDepth;						
+								iSFlag = iDepth;						
 							}
 							else if(strNodeName.ToUpper() == "SECTION" && objType == XmlNodeType.Element)
 							{
@@ -513,16 +513,16 @@ namespace Evritra.TELREVEX.IA.XML
 								blnSkipped = true;
 							}
 						}
-						else if(iTFlag == 0 && iWFlag > 0)//end-section found
+						else if(iTFlag == 0 && iSFlag > 0)//end-section found
 						{	
 							if(strEndName.ToUpper() == "SECTION" && objType == XmlNodeType.EndElement)
 							{
 								xtrBase.Close();
 								break;
 							}
-							if(strNodeName.ToUpper() == "TABLE" && strNodeID.ToLower()==strTableName.Trim().ToLower() && iDepth == iWFlag+1)
+							if(strNodeName.ToUpper() == "TABLE" && strNodeID.ToLower()==strTableName.Trim().ToLower() && iDepth == iSFlag+1)
 							{
-								iTFlag = (int)iDepth;		
+								iTFlag = iDepth;		
 							}
 							else if(strNodeName.ToUpper() == "TABLE" && objType == XmlNodeType.Element)
 							{
@@ -533,7 +533,7 @@ namespace Evritra.TELREVEX.IA.XML
 								blnSkipped = true;
 							}
 						}
-						else if(iWFlag > 0)
+						else if(iSFlag > 0)
 						{
 							if(strEndName.ToUpper() == "SECTION" && objType == XmlNodeType.EndElement)
 							{
